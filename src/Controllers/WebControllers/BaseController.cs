@@ -1,0 +1,14 @@
+using Zentenor.Models.ContextModel;
+using Zentenor.Models.Enums;
+using Zentenor.Models.Exceptions;
+using System.Security.Cryptography;
+using System.Web.Configuration;
+using System.Web.Mvc;
+using static System.Reflection.Assembly;
+
+namespace DortaVik.Controllers.WebControllers
+{
+    public class BaseController : Controller
+    {
+    }
+}
