@@ -1,6 +1,3 @@
-using Zentenor.Models.ContextModel;
-using Zentenor.Models.Enums;
-using Zentenor.Models.Exceptions;
 using System.Security.Cryptography;
 using System.Web.Configuration;
 using System.Web.Mvc;

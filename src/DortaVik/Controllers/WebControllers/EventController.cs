@@ -1,8 +1,8 @@
 using System.Web;
 using System.Web.Mvc;
-using Nqs.Models.FormModel.Common;
-using Nqs.Services.Interfaces;
-using Nqs.Models.FormModel.Event;
+using Zentenor.Models.FormModel.Common;
+using Zentenor.Services.Interfaces;
+using Zentenor.Models.FormModel.Event;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System;

@@ -1,4 +1,3 @@
-using Zentenor.Models.Exceptions;
 using Zentenor.Models.FormModel.Common;
 using Zentenor.Models.FormModel.Home;
 using Zentenor.Models.FormModel.Stock;

@@ -3,12 +3,12 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Web.Mvc;
-using Nqs.Models.FormModel.Common;
-using Nqs.Models.FormModel.Company;
-using Nqs.Models.FormModel.Event;
-using Nqs.Models.FormModel.Stock;
-using Nqs.Models.Helpers.GenerateKeyRedis;
-using Nqs.Services.Interfaces;
+using Zentenor.Models.FormModel.Common;
+using Zentenor.Models.FormModel.Company;
+using Zentenor.Models.FormModel.Event;
+using Zentenor.Models.FormModel.Stock;
+using Zentenor.Models.Helpers.GenerateKeyRedis;
+using Zentenor.Services.Interfaces;
 using DortaVik.Controllers;
 using M.Common.Helpers;
 

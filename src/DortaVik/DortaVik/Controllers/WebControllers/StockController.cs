@@ -1,6 +1,6 @@
-using Nqs.Models.FormModel.Common;
-using Nqs.Models.FormModel.Stock.World;
-using Nqs.Services.Interfaces;
+using Zentenor.Models.FormModel.Common;
+using Zentenor.Models.FormModel.Stock.World;
+using Zentenor.Services.Interfaces;
 using System;
 using System.Web;
 using System.Web.Mvc;

@@ -3,10 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Web.Mvc;
-using Nqs.Models.FormModel.Common;
-using Nqs.Models.FormModel.News;
-using Nqs.Models.FormModel.TechnicalTerms;
-using Nqs.Services.Interfaces;
+using Zentenor.Models.FormModel.Common;
+using Zentenor.Models.FormModel.News;
+using Zentenor.Models.FormModel.TechnicalTerms;
+using Zentenor.Services.Interfaces;
 
 namespace DortaVik.Controllers.WebControllers
 {

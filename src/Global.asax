@@ -1,0 +1,1 @@
+<%@ Application Inherits="DortaVik.MvcApplication" Language="C#" %>
