@@ -29,6 +29,12 @@ namespace Zentenor.Models.FormModel.Company
         public decimal MarketCap { get; set; }
     }
 
+    public class CompanyCountMdl
+    {
+        public int Count { get; set; }
+        public decimal MarketCap { get; set; }
+    }
+
     public class CompanyNewsMdl : NewsModel
     {
     }

@@ -109,12 +109,12 @@ namespace Zentenor.Services.Interfaces
         Task<NewsModel> GetNewsById(string code, int id, int type);
         Task<List<WatchModel>> LoadCompanyStockLikeProfession(int nganhId, string code);
         Task<List<FinanceItem>> LoadFinanceEPS(string code);
-        Task<List<WatchModel>> LoadFinanceTopEPS(string code);
+        Task<List<FinanceItem>> LoadFinanceTopEPS(string code);
         Task<List<PersonalGroupMdl>> GetCompanyPersonalGroupSpecial(string code);
         Task<decimal> GetCompanyCountPercentStockCeo(string code);
         List<NganhModel> GetProfeesionLists();
         Task<BasePagingModel<CompanyModelGrid>> GetAllCompany(BasePagingModel<CompanyModelGrid> model);
-        Task<CompanyModelGrid> GetCountCompanyAndMarketCap(string exId, string code, int profes);
+        Task<CompanyCountMdl> GetCountCompanyAndMarketCap(string exId, string code, int profes);
         BasePagingModel<CompanyNewsMdl> GetCompanyNews(BasePagingModel<CompanyNewsMdl> model);
         List<PersonalGroupMdl> LoadInforPersonal(string code);
         List<CompanyLinkMdl> LoadCompanyChild(string code);
