@@ -13,8 +13,8 @@ if ! dpkg -s $packages >/dev/null 2>&1; then
 fi
 
 pg_ctlcluster 15 main start 2>/dev/null || true
-su postgres -c "psql -q" <<'SQL'
-drop database if exists zentenor;
+su postgres -c "psql -q -v ON_ERROR_STOP=1" <<'SQL'
+drop database if exists zentenor with (force);
 drop role if exists zentenor;
 create role zentenor login password 'zentenor';
 create database zentenor owner zentenor;
