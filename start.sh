@@ -27,7 +27,7 @@ redis-cli -p 6379 flushall >/dev/null
 dotnet build src/DortaVik.csproj -nologo -v q
 
 pkill -f fastcgi-mono-server4 || true
-[ -f "$run/nginx.pid" ] && kill "$(cat "$run/nginx.pid")" 2>/dev/null || true
+pkill -f '\.run/nginx\.conf' || true
 sleep 1
 nohup fastcgi-mono-server4 /applications=/:"$root/src" /socket=tcp:127.0.0.1:9000 >"$run/mono.log" 2>&1 &
 cat >"$run/nginx.conf" <<NGINX
