@@ -21,7 +21,7 @@ create database zentenor owner zentenor;
 SQL
 PGPASSWORD=zentenor psql -q -h 127.0.0.1 -U zentenor -d zentenor -v ON_ERROR_STOP=1 -f db/schema.sql -f db/seed.sql
 
-redis-cli -p 6379 ping >/dev/null 2>&1 || redis-server --port 6379 --bind 127.0.0.1 --daemonize yes
+redis-cli -p 6379 ping >/dev/null 2>&1 || redis-server --port 6379 --bind 127.0.0.1 --save "" --daemonize yes
 redis-cli -p 6379 flushall >/dev/null
 
 dotnet build src/DortaVik.csproj -nologo -v q
