@@ -33,8 +33,7 @@ namespace Zentenor.Services
             FirstTask<NewsModel>("select * from news where id = @id and (@type = 0 or type = @type)", new { id, type });
 
         public Task<List<WatchModel>> LoadCompanyStockLikeProfession(int nganhId, string code) =>
-            QueryTask<WatchModel>(@"select distinct on (p.code) p.*, p.close * c.shares as market_cap from price p join company c on c.code = p.code
-                where c.nganh_id = @nganhId and c.code <> @code order by p.code, p.date desc", new { nganhId, code });
+            QueryTask<WatchModel>(StockService.LastPriceSql + " where c.nganh_id = @nganhId and c.code <> @code order by p.code, p.date desc", new { nganhId, code });
 
         public Task<List<FinanceItem>> LoadFinanceEPS(string code) =>
             QueryTask<FinanceItem>("select * from finance where code = @code and report = 3 and item = 'EPS' and quarter = 0 order by year", new { code });

@@ -12,7 +12,7 @@ namespace Zentenor.Services
     public class StockService : BaseService, IStockService
     {
         // The last session of each stock, with the company's exchange, industry and market capital.
-        private const string LastPriceSql = @"select distinct on (p.code) p.*, e.code as exchange, c.nganh_id, c.shares, p.close * c.shares as market_cap
+        internal const string LastPriceSql = @"select distinct on (p.code) p.*, e.code as exchange, c.nganh_id, c.shares, p.close * c.shares as market_cap
             from price p join company c on c.code = p.code join exchange e on e.id = c.exchange_id";
 
         public Task<List<StockWorldDate>> GetWorldIndex() => QueryTask<StockWorldDate>(StockWorldService.CurrentSql);
