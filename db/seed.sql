@@ -5,7 +5,8 @@ insert into company values
   ('FPT', 'Công ty Cổ phần FPT', 1, 2, 1, 1470000000, 'Công nghệ thông tin, viễn thông, giáo dục'),
   ('VCB', 'Ngân hàng TMCP Ngoại thương Việt Nam', 1, 4, 2, 5590000000, 'Ngân hàng thương mại'),
   ('SHS', 'Công ty Cổ phần Chứng khoán Sài Gòn - Hà Nội', 2, 5, 3, 813000000, 'Môi giới và tư vấn chứng khoán'),
-  ('PVS', 'Tổng Công ty Cổ phần Dịch vụ Kỹ thuật Dầu khí', 2, 6, 1, 478000000, 'Dịch vụ kỹ thuật dầu khí');
+  ('PVS', 'Tổng Công ty Cổ phần Dịch vụ Kỹ thuật Dầu khí', 2, 6, 1, 478000000, 'Dịch vụ kỹ thuật dầu khí'),
+  ('MCH', 'Công ty Cổ phần Hàng tiêu dùng Masan', 3, 1, 1, 727000000, 'Thực phẩm và đồ uống');
 -- ten days of prices for each stock and each exchange's index, the last one today
 insert into price
 select code, current_date - d, base, base * 1.02, base * 0.98, base + d % 3 - 1, d % 3 - 1, 100000 * (10 - d) * step, base * 100000.0 * (10 - d) * step,
@@ -32,8 +33,9 @@ insert into term values
   (1, 'Cổ phiếu', 'Chứng chỉ xác nhận quyền sở hữu một phần vốn của công ty', 30),
   (2, 'Cổ tức', 'Phần lợi nhuận chia cho cổ đông', 20),
   (3, 'Trái phiếu', 'Chứng khoán nợ, người phát hành trả lãi và gốc', 10);
-insert into person values ('MKL', 'Mai Kiều Liên', 'Tổng giám đốc Vinamilk'), ('TGB', 'Trương Gia Bình', 'Chủ tịch FPT');
-insert into company_person values ('VNM', 'MKL', 'Tổng giám đốc', 20900000, true), ('FPT', 'TGB', 'Chủ tịch HĐQT', 103000000, true);
+insert into person values ('MKL', 'Mai Kiều Liên', 'Tổng giám đốc Vinamilk'), ('TGB', 'Trương Gia Bình', 'Chủ tịch FPT'), ('LTL', 'Lê Thành Liêm', 'Phó tổng giám đốc Vinamilk');
+insert into company_person values ('VNM', 'MKL', 'Tổng giám đốc', 20900000, true), ('FPT', 'TGB', 'Chủ tịch HĐQT', 103000000, true),
+  ('VNM', 'LTL', 'Phó tổng giám đốc', 10450000, false);
 insert into company_link values ('VNM', 1, 'Công ty TNHH Bò sữa Việt Nam', 100), ('VNM', 2, 'SCIC', 36), ('VNM', 3, 'F&N Dairy', 17.7);
 -- two years and their quarters of statements for every stock, bank debt for VCB
 insert into finance
@@ -42,6 +44,7 @@ from (values ('VNM', 1), ('FPT', 2), ('VCB', 3), ('SHS', 1), ('PVS', 2)) c(code,
   (values (1, 'Doanh thu', 1000, true), (1, 'Lợi nhuận', 150, false), (2, 'Tổng tài sản', 5000, true), (2, 'Vốn chủ sở hữu', 3000, false),
           (3, 'EPS', 1, false), (3, 'PE', 5, false), (4, 'Doanh thu', 5000, false)) r(report, item, base, chart),
   generate_series(2024, 2025) y, generate_series(0, 4) q;
+insert into finance values ('MCH', 3, 2025, 0, 'EPS', 5, false);
 insert into finance select 'VCB', 4 + g, y, q, 'Nhóm ' || g, 1000 * g * (y - 2023 + q), false
 from generate_series(1, 3) g, generate_series(2024, 2025) y, generate_series(0, 4) q;
 insert into bcpt_source values (1, 'SSI Research'), (2, 'VCSC');

@@ -154,7 +154,8 @@ namespace DortaVik.Tests
         [Fact]
         public async Task CompanyDetailAndUnknownCompany()
         {
-            await Get("/doanh-nghiep/VNM/1_1", "Công ty Cổ phần Sữa Việt Nam", "Vinamilk chia cổ tức tiền mặt", "Mai Kiều Liên", "<p>1.00", "144210000000");
+            await Get("/doanh-nghiep/VNM/1_1", "Công ty Cổ phần Sữa Việt Nam", "Vinamilk chia cổ tức tiền mặt", "Mai Kiều Liên", "<p>1.00", "144210000000",
+                "<td>VNM</td><td>8</td></tr><tr><td>2025</td><td>0</td><td>MCH</td>");
             var unknown = await Get("/doanh-nghiep/ZZZ", "<h1> </h1>");
             Assert.DoesNotContain("Mai Kiều Liên", unknown);
         }

@@ -40,16 +40,16 @@ namespace Zentenor.Services
 
         // The last yearly EPS of each company of the same industry, highest first, with the company code as item.
         public Task<List<FinanceItem>> LoadFinanceTopEPS(string code) =>
-            QueryTask<FinanceItem>(@"select distinct on (f.code) f.year, f.code as item, f.value from finance f join company c on c.code = f.code
+            QueryTask<FinanceItem>(@"select * from (select distinct on (f.code) f.year, f.code as item, f.value from finance f join company c on c.code = f.code
                 where c.nganh_id = (select nganh_id from company where code = @code) and f.report = 3 and f.item = 'EPS' and f.quarter = 0
-                order by f.code, f.year desc", new { code });
+                order by f.code, f.year desc) t order by value desc", new { code });
 
         public Task<List<PersonalGroupMdl>> GetCompanyPersonalGroupSpecial(string code) => QueryTask<PersonalGroupMdl>(PersonSql + " and cp.special", new { code });
 
         // The share of the company that its general director holds, in percent.
         public Task<decimal> GetCompanyCountPercentStockCeo(string code) =>
             FirstTask<decimal>(@"select coalesce(sum(cp.shares) * 100.0 / max(c.shares), 0) from company_person cp join company c on c.code = cp.company_code
-                where cp.company_code = @code and cp.position ilike '%giám đốc%'", new { code });
+                where cp.company_code = @code and cp.position ilike 'tổng giám đốc'", new { code });
 
         public List<NganhModel> GetProfeesionLists() => Query<NganhModel>("select * from nganh order by id");
 
