@@ -2,7 +2,6 @@ using Zentenor.Models.FormModel.Common;
 using Zentenor.Models.FormModel.Home;
 using Zentenor.Models.FormModel.Stock;
 using Zentenor.Services.Interfaces;
-using DortaVik.Controllers.WebControllers;
 using System;
 using System.Collections.Generic;
 
@@ -11,7 +10,7 @@ using System.Web.Hosting;
 using System.Web.Mvc;
 using System.Web.Mvc.Filters;
 
-namespace DortaVik.WebControllers.Controllers
+namespace DortaVik.Controllers.WebControllers
 {
     public class HomeController : BaseController
     {
