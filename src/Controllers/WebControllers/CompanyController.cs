@@ -134,28 +134,28 @@ namespace DortaVik.Controllers.WebControllers
         [OutputCache(Duration = 300, VaryByParam = "code;page")]
         public ActionResult CompanyNewsInfo(string code, int page = 1)
         {
-            var test = new BasePagingModel<CompanyNewsMdl>
+            var model = new BasePagingModel<CompanyNewsMdl>
             {
                 ItemPerPage = 8,
                 CurrentPage = page,
             };
-            test.SearchParams["Code"] = code;
-            var data = companyService.GetCompanyNews(test);
+            model.SearchParams["Code"] = code;
+            var data = companyService.GetCompanyNews(model);
             return PartialView(data);
         }
 
         [OutputCache(Duration = 300, VaryByParam = "code;type;category;page")]
         public ActionResult CompanyEvents(string code, int type = 0, int category = 0, int page = 1)
         {
-            var company = new BasePagingModel<EventMdl>
+            var model = new BasePagingModel<EventMdl>
             {
                 ItemPerPage = 8,
                 CurrentPage = page,
             };
-            company.SearchParams["code"] = code;
-            company.SearchParams["type"] = type;
-            company.SearchParams["category"] = category;
-            var data = eventService.GetEvents(company);
+            model.SearchParams["code"] = code;
+            model.SearchParams["type"] = type;
+            model.SearchParams["category"] = category;
+            var data = eventService.GetEvents(model);
             return PartialView(data);
         }
 
@@ -216,27 +216,18 @@ namespace DortaVik.Controllers.WebControllers
                 var dataReturn = new CompanyFinanceReportMdl();
                 if (type == 1)
                 {
-                    var kqkd = await companyService.GetBctcQuy(code, pageIndex, 1, 2);
-                    var cdkt = await companyService.GetBctcQuy(code, pageIndex, 2, 2);
-                    var kqkdChart = await companyService.GetBctcQuy(code, pageIndex, 1, 1);
-                    var cdktChart = await companyService.GetBctcQuy(code, pageIndex, 2, 1);
-                    var cstc = await companyService.LoadFinaceCSTCQuy(code, pageIndex);
-                    dataReturn.KQKD = kqkd;
-                    dataReturn.CDKT = cdkt;
-                    dataReturn.KQKDChart = kqkdChart;
-                    dataReturn.CDKTChart = cdktChart;
-                    dataReturn.CSTC = cstc;
+                    dataReturn.KQKD = await companyService.GetBctcQuy(code, pageIndex, 1, 2);
+                    dataReturn.CDKT = await companyService.GetBctcQuy(code, pageIndex, 2, 2);
+                    dataReturn.KQKDChart = await companyService.GetBctcQuy(code, pageIndex, 1, 1);
+                    dataReturn.CDKTChart = await companyService.GetBctcQuy(code, pageIndex, 2, 1);
+                    dataReturn.CSTC = await companyService.LoadFinaceCSTCQuy(code, pageIndex);
                 }
                 else
                 {
-                    var kqkd = await companyService.GetBctcNam(code, pageIndex, 1, 2);
-                    var cdkt = await companyService.GetBctcNam(code, pageIndex, 2, 2);
-                    var kqkdChart = await companyService.GetBctcNam(code, pageIndex, 1, 1);
-                    var cdktChart = await companyService.GetBctcNam(code, pageIndex, 2, 1);
-                    dataReturn.KQKD = kqkd;
-                    dataReturn.CDKT = cdkt;
-                    dataReturn.KQKDChart = kqkdChart;
-                    dataReturn.CDKTChart = cdktChart;
+                    dataReturn.KQKD = await companyService.GetBctcNam(code, pageIndex, 1, 2);
+                    dataReturn.CDKT = await companyService.GetBctcNam(code, pageIndex, 2, 2);
+                    dataReturn.KQKDChart = await companyService.GetBctcNam(code, pageIndex, 1, 1);
+                    dataReturn.CDKTChart = await companyService.GetBctcNam(code, pageIndex, 2, 1);
                     dataReturn.CSTC = null;
                 }
 

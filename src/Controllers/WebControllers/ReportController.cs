@@ -1,3 +1,4 @@
+using System;
 using Zentenor.Models.FormModel.Common;
 using Zentenor.Models.FormModel.News;
 using Zentenor.Services.Interfaces;
@@ -18,25 +19,25 @@ namespace DortaVik.Controllers.WebControllers
         [Route("bao-cao-phan-tich")]
         public ActionResult BcptList() 
         {
-            ViewBag.FromDate = System.DateTime.Now.AddDays(-5).ToString("dd/MM/yyyy");
-            ViewBag.ToDate = System.DateTime.Now.ToString("dd/MM/yyyy");
+            ViewBag.FromDate = DateTime.Now.AddDays(-5).ToString("dd/MM/yyyy");
+            ViewBag.ToDate = DateTime.Now.ToString("dd/MM/yyyy");
             ViewBag.ListSource = commonService.GetSourceBcpt();
             return View();
         }
 
         public ActionResult BcptPartialList(int? page, int? source, string fromDate, string toDate, string code)
         {
-            var membBaseModels = new BasePagingModel<BcptModel>()
+            var model = new BasePagingModel<BcptModel>()
             {
                 ItemPerPage = 15,
-                CurrentPage = (page == null ? 1 : (int)page)
+                CurrentPage = page ?? 1
             };
-            membBaseModels.SearchParams["fromDate"] = fromDate;
-            membBaseModels.SearchParams["toDate"] = toDate;
-            membBaseModels.SearchParams["code"] = code;
-            membBaseModels.SearchParams["source"] = source;
+            model.SearchParams["fromDate"] = fromDate;
+            model.SearchParams["toDate"] = toDate;
+            model.SearchParams["code"] = code;
+            model.SearchParams["source"] = source;
 
-            var data = newService.GetAllBcpt(membBaseModels);
+            var data = newService.GetAllBcpt(model);
             return PartialView(data);
         }
 
