@@ -112,8 +112,7 @@ namespace DortaVik.Controllers.WebControllers
             ViewBag.Type = type;
             ViewBag.Code = code;
 
-            var yearQuarter = statService.GetLastYearQuarter(code);
-            ViewBag.YearQuarter = yearQuarter;
+            ViewBag.YearQuarter = statService.GetLastYearQuarter(code);
 
             return View("FinanceHistory");
         }

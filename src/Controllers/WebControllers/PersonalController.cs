@@ -1,4 +1,7 @@
+using Zentenor.Models.FormModel.Common;
+using Zentenor.Models.FormModel.Personal;
 using Zentenor.Services.Interfaces;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Web.Mvc;
 
@@ -19,8 +22,8 @@ namespace DortaVik.Controllers.WebControllers
             var data = await personalServices.GetPersionalInforByCode(zentenorCode);
             if (data.DataObject == null)
             {
-                data.DataObject = new Zentenor.Models.FormModel.Personal.PersonalInforMdl() { Name = name };
-                ViewBag.GroupPerson = new Zentenor.Models.FormModel.Common.BaseModels<System.Collections.Generic.IEnumerable<Zentenor.Models.FormModel.Personal.PersonalGroupMdl>>();
+                data.DataObject = new PersonalInforMdl() { Name = name };
+                ViewBag.GroupPerson = new BaseModels<IEnumerable<PersonalGroupMdl>>();
             }
             else
             {

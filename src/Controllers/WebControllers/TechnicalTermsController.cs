@@ -7,6 +7,7 @@ using Zentenor.Models.FormModel.Common;
 using Zentenor.Models.FormModel.News;
 using Zentenor.Models.FormModel.TechnicalTerms;
 using Zentenor.Services.Interfaces;
+using M.Common.Extensions;
 
 namespace DortaVik.Controllers.WebControllers
 {
@@ -85,7 +86,7 @@ namespace DortaVik.Controllers.WebControllers
                 {
                     TermId = x.TermId,
                     Title = x.Title,
-                    Url = Url.Action("TechnicalTermDetail", "TechnicalTerms", new { title = M.Common.Extensions.RegexHelper.TiengVietKDau(x.Title).ToLower(), id = x.TermId })
+                    Url = Url.Action("TechnicalTermDetail", "TechnicalTerms", new { title = RegexHelper.TiengVietKDau(x.Title).ToLower(), id = x.TermId })
                 }).ToList();
                 var result = new BaseModels<List<TechnicalTermsAutoCompleteMdl>>
                 {
